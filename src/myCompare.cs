@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+
+namespace BradeVel.Drivers.MOD_GRE
+{
+	public class myCompare : IComparer
+	{
+		/// <summary>
+		/// Both arguments must be MOD_GRE_FuncItem; any other type fails the cast.
+		/// </summary>
+		public int Compare(Object x, Object y) 
+		{
+			if (((MOD_GRE_FuncItem)x).uiDevCode == ((MOD_GRE_FuncItem)y).uiDevCode)
+			{
+				// Equal device codes order by address ascending.
+				int diff = (int)((MOD_GRE_FuncItem)x).uiAddress - (int)((MOD_GRE_FuncItem)y).uiAddress;
+				return diff;
+			}
+			else if (((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x80 || ((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x81)
+			{
+				// x - y wraps to uint.MaxValue when y is one above x, so neighbouring codes here
+				// sort ascending: 0x80 before 0x81.
+				if (((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==1 || ((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==uint.MaxValue)
+				{
+					int diff = (int)((MOD_GRE_FuncItem)x).uiDevCode-(int)((MOD_GRE_FuncItem)y).uiDevCode;
+					return diff;
+				}
+				else
+				{
+					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
+					return diff;
+				}
+			}
+			else if (((MOD_GRE_FuncItem)x).uiDevCode==(uint)0 || ((MOD_GRE_FuncItem)x).uiDevCode==(uint)1)
+			{
+				if (((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==1 || ((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==uint.MaxValue)
+				{
+					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
+					return diff;
+				}
+				else
+				{
+					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
+					return diff;
+				}
+			}
+			else
+			{
+				// Other codes sort descending, e.g. 5 before 3.
+				int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
+				return diff;
+			}
+		}
+	}
+}
