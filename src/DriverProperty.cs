@@ -31,7 +31,7 @@ namespace BradeVel.Drivers.MOD_GRE
 			else if ( Group == "guimachinelan" )  iDrv = new MOD_GRE_MachineControl();
 			else if ( Group == "guibitdevice" ) iDrv = new MOD_GRE_DeviceControl();
 			else if ( Group == "guiworddevice" ) iDrv = new MOD_GRE_DeviceControl();
-			else if ( Group == "guidsystemdevice" ) iDrv = new MOD_GRE_DeviceControl();
+			else if ( Group == "guisystemdevice" ) iDrv = new MOD_GRE_DeviceControl();
 
 			if ( iDrv == null ) return null;
 			(iDrv as DriverControl).DriverAPIs = DriverAPIs(DriverID);

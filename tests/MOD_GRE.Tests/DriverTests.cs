@@ -157,11 +157,13 @@ public class DriverTests
 	[Fact]
 	public void DevicePagesListTheirGroupsDevices()
 	{
-		IDriverControl bit = drv.NewGUI(id, "guibitdevice"), word = drv.NewGUI(id, "guiworddevice");
+		IDriverControl bit = drv.NewGUI(id, "guibitdevice"), word = drv.NewGUI(id, "guiworddevice"), system = drv.NewGUI(id, "guisystemdevice");
 		bit.DoDataExchange(false);
 		word.DoDataExchange(false);
+		system.DoDataExchange(false);
 		Assert.Equal(new[] { "Coil", "Input" }, Devices(bit));
 		Assert.Equal(new[] { "Holding register", "Input register" }, Devices(word));
+		Assert.Equal(Devices(word), Devices(system));
 
 		Store["[node],model"] = "2";
 		word.DoDataExchange(false);
