@@ -121,11 +121,11 @@ namespace BradeVel.Drivers.MOD_GRE
         {
             NumericUpDown udTimeout = (NumericUpDown)ControlGet("udTimeout");
 
-            // Text longer than three characters is not parsed and is replaced by the last accepted
-            // value, so at most 999 reaches Parse.
-            if(udTimeout.Text.Length <= 3)
+            // Text longer than three characters, or text that isn't a number, is replaced by the
+            // last accepted value.
+            uint uiTimeout;
+            if(udTimeout.Text.Length <= 3 && uint.TryParse(udTimeout.Text, out uiTimeout))
             {
-                uint uiTimeout = uint.Parse(udTimeout.Text);
                 // Only saving is range-checked (1..127); loading takes the stored value as is.
                 // Text and Value are both reset so that DDX_Text reads the old value.
                 if(bSave == true && (1 > uiTimeout || uiTimeout > 127))
@@ -150,9 +150,9 @@ namespace BradeVel.Drivers.MOD_GRE
         {
             NumericUpDown udRetry = (NumericUpDown)ControlGet("udRetry");
 
-            if(udRetry.Text.Length <= 3)
+            uint uiRetry;
+            if(udRetry.Text.Length <= 3 && uint.TryParse(udRetry.Text, out uiRetry))
             {
-                uint uiRetry = uint.Parse(udRetry.Text);
                 // When saving, anything above 255 is rolled back to the last accepted count.
                 if(bSave == true && (0 > uiRetry || uiRetry > 255))
                 {
@@ -176,9 +176,9 @@ namespace BradeVel.Drivers.MOD_GRE
             NumericUpDown udTxWait = (NumericUpDown)ControlGet("udTxWait");
 
             // Four characters are allowed here because the maximum is 5000.
-            if(udTxWait.Text.Length <= 4)
+            uint uiTxWait;
+            if(udTxWait.Text.Length <= 4 && uint.TryParse(udTxWait.Text, out uiTxWait))
             {
-                uint uiTxWait = uint.Parse(udTxWait.Text);
                 if(bSave == true && (0 > uiTxWait || uiTxWait > 5000))
                 {
                     udTxWait.Text = decTxWaitOldVal.ToString();

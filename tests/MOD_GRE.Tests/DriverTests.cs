@@ -73,7 +73,7 @@ public class DriverTests
 		retry.Value = 255;
 		txWait.Value = 4000;
 		page.DoDataExchange(true);
-		foreach (string[] textsOverLimit in new[] { new[] { "200", "300", "6000" }, new[] { "1000", "1000", "10000" } })
+		foreach (string[] textsOverLimit in new[] { new[] { "200", "300", "6000" }, new[] { "1000", "1000", "10000" }, new[] { "", "-", "" } })
 		{
 			Type(timeout, textsOverLimit[0]);
 			Type(retry, textsOverLimit[1]);
