@@ -18,9 +18,8 @@ namespace BradeVel.Drivers.MOD_GRE
 			}
 			else if (((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x80 || ((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x81)
 			{
-				// x - y wraps to uint.MaxValue when y is one above x, so neighbouring codes here
-				// sort ascending: 0x80 before 0x81.
-				if (((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==1 || ((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==uint.MaxValue)
+				// Only the pair 0x80 and 0x81 sorts ascending: 0x80 before 0x81.
+				if ((((MOD_GRE_FuncItem)x).uiDevCode ^ ((MOD_GRE_FuncItem)y).uiDevCode) == 1)
 				{
 					int diff = (int)((MOD_GRE_FuncItem)x).uiDevCode-(int)((MOD_GRE_FuncItem)y).uiDevCode;
 					return diff;

@@ -121,6 +121,17 @@ public class DriverTests
 	}
 
 	[Fact]
+	public void CompareGivesOppositeSignsForSwappedCodes()
+	{
+		myCompare compare = new myCompare();
+		foreach (uint[] codes in new[] { new uint[] { 0x80, 0x81 }, new uint[] { 0x81, 0x82 }, new uint[] { 0x7F, 0x80 } })
+		{
+			MOD_GRE_FuncItem x = new MOD_GRE_FuncItem { uiDevCode = codes[0] }, y = new MOD_GRE_FuncItem { uiDevCode = codes[1] };
+			Assert.Equal(-Math.Sign(compare.Compare(x, y)), Math.Sign(compare.Compare(y, x)));
+		}
+	}
+
+	[Fact]
 	public void ModelWithBit1SetKeepsOnlyTheDefaultEntries()
 	{
 		MOD_GRE_FrameControl frame = Shown(new MOD_GRE_FrameControl(0));
