@@ -219,11 +219,13 @@ namespace BradeVel.Drivers.MOD_GRE
                     // スピンボタンの値ではなく、入力値をチェックして
                     // 変更しているかどうかを判断する
                     //
-                    decFrameLenOldVal = spinFrame.Value;
                     SetBoundary(spinFrame.Value);
+                    decFrameLenOldVal = spinFrame.Value;
                 }
             }
-            catch
+            catch (FormatException)
+            {}
+            catch (OverflowException)
             {}
         }
 
