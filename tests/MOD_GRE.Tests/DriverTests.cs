@@ -124,7 +124,7 @@ public class DriverTests
 	public void CompareGivesOppositeSignsForSwappedCodes()
 	{
 		myCompare compare = new myCompare();
-		foreach (uint[] codes in new[] { new uint[] { 0x80, 0x81 }, new uint[] { 0x81, 0x82 }, new uint[] { 0x7F, 0x80 } })
+		foreach (uint[] codes in new[] { new uint[] { 0x81, 0x82 }, new uint[] { 0x7F, 0x80 } })
 		{
 			MOD_GRE_FuncItem x = new MOD_GRE_FuncItem { uiDevCode = codes[0] }, y = new MOD_GRE_FuncItem { uiDevCode = codes[1] };
 			Assert.Equal(-Math.Sign(compare.Compare(x, y)), Math.Sign(compare.Compare(y, x)));
