@@ -13,41 +13,35 @@ namespace BradeVel.Drivers.MOD_GRE
 			if (((MOD_GRE_FuncItem)x).uiDevCode == ((MOD_GRE_FuncItem)y).uiDevCode)
 			{
 				// Equal device codes order by address ascending.
-				int diff = (int)((MOD_GRE_FuncItem)x).uiAddress - (int)((MOD_GRE_FuncItem)y).uiAddress;
-				return diff;
+				return (int)((MOD_GRE_FuncItem)x).uiAddress - (int)((MOD_GRE_FuncItem)y).uiAddress;
 			}
-			else if (((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x80 || ((MOD_GRE_FuncItem)x).uiDevCode==(uint)0x81)
+			else if (((MOD_GRE_FuncItem)x).uiDevCode==0x80 || ((MOD_GRE_FuncItem)x).uiDevCode==0x81)
 			{
 				// Only the pair 0x80 and 0x81 sorts ascending: 0x80 before 0x81.
 				if ((((MOD_GRE_FuncItem)x).uiDevCode ^ ((MOD_GRE_FuncItem)y).uiDevCode) == 1)
 				{
-					int diff = (int)((MOD_GRE_FuncItem)x).uiDevCode-(int)((MOD_GRE_FuncItem)y).uiDevCode;
-					return diff;
+					return (int)((MOD_GRE_FuncItem)x).uiDevCode-(int)((MOD_GRE_FuncItem)y).uiDevCode;
 				}
 				else
 				{
-					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
-					return diff;
+					return (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
 				}
 			}
-			else if (((MOD_GRE_FuncItem)x).uiDevCode==(uint)0 || ((MOD_GRE_FuncItem)x).uiDevCode==(uint)1)
+			else if (((MOD_GRE_FuncItem)x).uiDevCode==0 || ((MOD_GRE_FuncItem)x).uiDevCode==1)
 			{
 				if (((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==1 || ((MOD_GRE_FuncItem)x).uiDevCode-((MOD_GRE_FuncItem)y).uiDevCode==uint.MaxValue)
 				{
-					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
-					return diff;
+					return (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
 				}
 				else
 				{
-					int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
-					return diff;
+					return (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
 				}
 			}
 			else
 			{
 				// Other codes sort descending, e.g. 5 before 3.
-				int diff = (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
-				return diff;
+				return (int)((MOD_GRE_FuncItem)y).uiDevCode-(int)((MOD_GRE_FuncItem)x).uiDevCode;
 			}
 		}
 	}
