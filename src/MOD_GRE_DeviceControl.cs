@@ -120,7 +120,7 @@ namespace BradeVel.Drivers.MOD_GRE
                 cbDevice.SelectedIndex = Math.Max(index, 0);
             }
             DDX_Text(bSave, udAddress, "[device],address");
-            return (uint) 0;
+            return 0;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace BradeVel.Drivers.MOD_GRE
                 frameControl.SetPlcModelForListView(DriverProperty.DrvProperty.InQuiry(DriverProperty.DriverID_Native, "[node],model"));
                 frameControl.SetBoundary(frameControl.spinFrame.Value);
             }
-            return (uint) 0;
+            return 0;
         }
     }
 }

@@ -101,19 +101,19 @@ namespace BradeVel.Drivers.MOD_GRE
             SetTimeoutValue(bSave);
             SetRetryValue(bSave);
             SetTxWaitValue(bSave);
-            return (uint) 0;
+            return 0;
         }
         
         private void CheckPortAuto(bool bSave)
         {
             CheckBox ckAuto = (CheckBox)ControlGet("chAutoAlloc");
-            DDX_Check(bSave, ckAuto, "[lan],"+ "portauto");
+            DDX_Check(bSave, ckAuto, "[lan],portauto");
         }
         
         private void SetPortNo(bool bSave)
         {
             NumericUpDown udPortNo = (NumericUpDown)ControlGet("udMyPort");
-            DDX_Text(bSave, udPortNo, "[lan],"+ "myport");
+            DDX_Text(bSave, udPortNo, "[lan],myport");
         }
         
         // タイムアウト値の設定
@@ -140,7 +140,7 @@ namespace BradeVel.Drivers.MOD_GRE
                 udTimeout.Value = decTimeoutOldVal;
             }
 
-            DDX_Text(bSave, udTimeout, "[lan]," + "timeout");
+            DDX_Text(bSave, udTimeout, "[lan],timeout");
             // Whatever was just exchanged becomes the next rollback value.
             decTimeoutOldVal = udTimeout.Value;
         }
@@ -191,7 +191,7 @@ namespace BradeVel.Drivers.MOD_GRE
                 udTxWait.Value = decTxWaitOldVal;
             }
 
-            DDX_Text(bSave, udTxWait, "[lan]," + "txwait");
+            DDX_Text(bSave, udTxWait, "[lan],txwait");
             decTxWaitOldVal = udTxWait.Value;
         }
     }
