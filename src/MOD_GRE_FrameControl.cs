@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
-using BradeVel.Drivers.MOD_GRE;
 
 namespace BradeVel.Drivers.MOD_GRE
 {
@@ -21,7 +20,7 @@ namespace BradeVel.Drivers.MOD_GRE
         /// This starts equal to the spin's initial Value of 258, and Load copies the Value again,
         /// so an unchanged length is never recalculated.
         /// </summary>
-        private decimal  decFrameLenOldVal = (decimal)FrameLengthMaxValue;        // 変更前値
+        private decimal  decFrameLenOldVal = FrameLengthMaxValue;                 // 変更前値
 
         public MOD_GRE_FuncCodeControl listFunCode;
         private System.Windows.Forms.Label lbFrame;
@@ -236,7 +235,7 @@ namespace BradeVel.Drivers.MOD_GRE
             int nSize = this.listFunCode.m_ListView.Count;
             // This stays true only if no 0x81 or 0x01 entry already exists, so those entries are
             // never added twice.
-            bool b = true;
+            bool bAddReadOnly = true;
             for (int i = 0; i < nSize; i++)
             {
                 // Each pass takes the head, updates it and appends it, so after nSize passes every
@@ -258,7 +257,7 @@ namespace BradeVel.Drivers.MOD_GRE
                         break;
                     case 0x81:
                         lv.uiReadBoundary = (uint)((spinFrame.Value - 8) / 2 ) * 16;
-                        b = false;
+                        bAddReadOnly = false;
                         break;
                     case 0x00:
                         // Here the cast comes before the division, so 258 gives 250/2 = 125, with
@@ -273,7 +272,7 @@ namespace BradeVel.Drivers.MOD_GRE
                         break;
                     case 0x01:
                         lv.uiReadBoundary = (uint)(spinFrame.Value - 8) / 2;
-                        b = false;
+                        bAddReadOnly = false;
                         break;
                 }
                 this.listFunCode.m_ListView.Add(lv);
@@ -282,7 +281,7 @@ namespace BradeVel.Drivers.MOD_GRE
             // boundary 0) added for codes that are missing.
             if ((this.uimodel & 2) == 0)
             {
-                if (b)
+                if (bAddReadOnly)
                 {
                     lv.uiDevCode = 0x81;
                     lv.uiAddress = 0;
@@ -330,7 +329,7 @@ namespace BradeVel.Drivers.MOD_GRE
         {
             // The resource name is built from the runtime type's namespace, here
             // "BradeVel.Drivers.MOD_GRE.MOD_GRE_String".
-            System.Resources.ResourceManager resources = new global::System.Resources.ResourceManager(string.Format("{0}.MOD_GRE_String", this.GetType().Namespace), System.Reflection.Assembly.GetExecutingAssembly());
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(string.Format("{0}.MOD_GRE_String", this.GetType().Namespace), System.Reflection.Assembly.GetExecutingAssembly());
             string strRange = string.Format(resources.GetString("RangeFormat"), strMin, strMax);
             MessageBox.Show(this, resources.GetString("MsgRange1") + "\n" + string.Format(resources.GetString("MsgRange2"), strRange),
                             resources.GetString("TitleRange"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
