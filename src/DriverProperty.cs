@@ -61,9 +61,7 @@ namespace BradeVel.Drivers.MOD_GRE
 		public override object GetPropertyName(uint DriverID)
 		{
 			// 建立資源檔的物件
-			string ResourceFileName = string.Format("{0}.MOD_GRE_String",base.GetType().Namespace);
-			// base.GetType() still gives the runtime type, so this reads
-			// BradeVel.Drivers.MOD_GRE.MOD_GRE_String.
+			string ResourceFileName = string.Format("{0}.MOD_GRE_String",this.GetType().Namespace);
 			ResourceManager resManager = new ResourceManager(ResourceFileName,Assembly.GetExecutingAssembly());
 			
 			// 返回本地化資訊
@@ -72,7 +70,7 @@ namespace BradeVel.Drivers.MOD_GRE
         public override object GetPropertyMakerName(uint DriverID)
         {
             // 建立資源檔的物件
-            string ResourceFileName = string.Format("{0}.MOD_GRE_String", base.GetType().Namespace);
+            string ResourceFileName = string.Format("{0}.MOD_GRE_String", this.GetType().Namespace);
             ResourceManager resManager = new ResourceManager(ResourceFileName, Assembly.GetExecutingAssembly());
 
             // 返回本地化資訊
